@@ -26,10 +26,10 @@ namespace TankGameMDX {
 	    int iRead;
 	    for(int j=0;j<Height;++j) {
 		for(int i=0;i<Width;++i) {
-		    iRead = (ushort)Tr.Read();
+		    iRead = Tr.Read();
 		    if((iRead>='0')&&(iRead<='9')) {
 			SetCell(i,j,iRead-48);
-		    } else
+		    } else if(iRead >= 0)
 			--i;
 		}
 	    }

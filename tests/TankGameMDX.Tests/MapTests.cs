@@ -1,4 +1,5 @@
 using System.IO;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace TankGameMDX.Tests
@@ -29,6 +30,18 @@ namespace TankGameMDX.Tests
 			File.Delete(file);
 
 			Assert.Equal(new int[,] { { 1, 0 }, { 1, 0 } }, map.TexMap);
+		}
+
+		[Fact]
+		public void StopsAtTheEndOfAShortFile()
+		{
+			string file = Path.GetTempFileName();
+			File.WriteAllText(file, "2\n2\n11\n1");
+			Map map = new Map();
+			Assert.True(Task.Run(() => map.LoadMap(file)).Wait(5000));
+			File.Delete(file);
+
+			Assert.Equal(new int[,] { { 1, 1 }, { 1, 0 } }, map.TexMap);
 		}
 	}
 }
