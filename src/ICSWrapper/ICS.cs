@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -31,8 +32,10 @@ namespace ICSWrapper
 
 		public void StartServer()
 		{
-			tlMyListener = new TcpListener(IPAddress.Any, PORT);
-			tlMyListener.Start();
+			TcpListener listener = new TcpListener(IPAddress.Any, PORT);
+			listener.Start();
+			// Only a listener that has started makes this a server
+			tlMyListener = listener;
 		}
 
 		// ip holds the first octet of the address in its high byte
@@ -139,7 +142,14 @@ namespace ICSWrapper
 				{
 					string line = Encoding.UTF8.GetString(pending.GetRange(0, end).ToArray());
 					pending.RemoveRange(0, end + 1);
-					Receive(i, line.Split('\t'));
+					try
+					{
+						Receive(i, line.Split('\t'));
+					}
+					catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentException || e is FormatException || e is OverflowException)
+					{
+						// A line with fields missing or not numbers is dropped
+					}
 				}
 			}
 		}

@@ -291,15 +291,25 @@ namespace TankGameMDX {
 	}
 
 	private void butGamApplySettings_Click(object sender, EventArgs e) {	    
-	    TankGameMDX.Properties.Settings.Default.GameHeight = Int32.Parse(txtGamHeight.Text);
-	    TankGameMDX.Properties.Settings.Default.GameWidth = Int32.Parse(txtGamWidth.Text);
+	    int iHeight, iWidth;
+	    if(!Int32.TryParse(txtGamHeight.Text, out iHeight) || !Int32.TryParse(txtGamWidth.Text, out iWidth)) {
+		lstGamChat.Items.Insert(0, "Settings not applied, width and height must be whole numbers");
+		return;
+	    }
+	    TankGameMDX.Properties.Settings.Default.GameHeight = iHeight;
+	    TankGameMDX.Properties.Settings.Default.GameWidth = iWidth;
 	    TankGameMDX.Properties.Settings.Default.FullScreen = chkGamFullscreen.Checked;
 	    TankGameMDX.Properties.Settings.Default.Save(); 
 	}
 
 	private void butGamHost_Click(object sender, EventArgs e) {
 	    lstGamChat.Items.Insert(0, "Starting Server, Please Wait");
-	    myIcs.StartServer();
+	    try {
+		myIcs.StartServer();
+	    } catch(System.Net.Sockets.SocketException) {
+		lstGamChat.Items.Insert(0, "Could not start server, port "+ICS.PORT+" is in use");
+		return;
+	    }
 	    butGamHost.Enabled	 = false;
 	    butGamJoin.Enabled	 = false;
 	    butFindServer.Enabled= false;
@@ -316,7 +326,11 @@ namespace TankGameMDX {
 	private void butGamJoin_Click(object sender, EventArgs e) {
 	    lstGamChat.Items.Insert(0, "Joining server, please wait...");
 	    TankGameMDX.Properties.Settings.Default.Server = txtGamServer.Text;
-	    System.Net.IPAddress ServerIP = System.Net.IPAddress.Parse(TankGameMDX.Properties.Settings.Default.Server);
+	    System.Net.IPAddress ServerIP;
+	    if(!System.Net.IPAddress.TryParse(TankGameMDX.Properties.Settings.Default.Server, out ServerIP) || ServerIP.AddressFamily != System.Net.Sockets.AddressFamily.InterNetwork) {
+		lstGamChat.Items.Insert(0, "Please enter the server's IP address, such as 127.0.0.1");
+		return;
+	    }
 	    byte[] ServerBytes = ServerIP.GetAddressBytes();
 	    uint iso = 0;
 	    for(int i=0; i<4; ++i) {

@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.Net.Sockets;
+using System.Text;
 using System.Windows.Forms;
 using ICSWrapper;
 using TankGameMDX.TankControllers;
@@ -71,6 +73,55 @@ namespace TankGameMDX.Tests
 			Assert.True(Game.Pump(() => Shows(host, "Alice> hello from Alice") && Shows(client, "Alice> hello from Alice")));
 			host.Close();
 			client.Close();
+		}
+
+		[Fact]
+		public void TheLobbySaysWhatIsWrongAndStaysOpen()
+		{
+			ICS otherGame = new ICS();
+			otherGame.StartServer();
+			Lobby lobby = OpenLobby(new KeyTankForm(), "Bob");
+
+			Find<TabControl>(lobby, "tabControl1").SelectedIndex = 1;
+			Find<TextBox>(lobby, "txtGamWidth").Text = "";
+			Find<Button>(lobby, "butGamApplySettings").PerformClick();
+			Assert.True(Shows(lobby, "Settings not applied, width and height must be whole numbers"));
+			Find<TabControl>(lobby, "tabControl1").SelectedIndex = 0;
+
+			Find<Button>(lobby, "butGamHost").PerformClick();
+			Assert.True(Shows(lobby, "Could not start server, port " + ICS.PORT + " is in use"));
+
+			foreach (string server in new[] { "localhost", "::1" })
+			{
+				Find<ListBox>(lobby, "lstGamChat").Items.Clear();
+				Find<TextBox>(lobby, "txtGamServer").Text = server;
+				Find<Button>(lobby, "butGamJoin").PerformClick();
+				Assert.True(Shows(lobby, "Please enter the server's IP address, such as 127.0.0.1"));
+			}
+
+			Find<TextBox>(lobby, "txtGamServer").Text = "127.0.0.1";
+			Find<Button>(lobby, "butGamJoin").PerformClick();
+			Assert.True(Game.Pump(() => { otherGame.Update(); return otherGame.GetPlayers().Contains("Bob"); }));
+			otherGame.Send("welcome", "Alice");
+			Assert.True(Game.Pump(() => Shows(lobby, "Alice> welcome")));
+			lobby.Close();
+		}
+
+		[Fact]
+		public void ALineWithFieldsMissingIsDropped()
+		{
+			ICS server = new ICS();
+			server.StartServer();
+			ICSPacket packet = null;
+			using (TcpClient peer = new TcpClient("127.0.0.1", ICS.PORT))
+			{
+				byte[] lines = Encoding.UTF8.GetBytes("CHAT\tBob\nTANK\tBob\t1\tx\t0\t0\t0\nSTART\nCHAT\tBob\thello\n");
+				peer.GetStream().Write(lines, 0, lines.Length);
+				Assert.True(Game.Pump(() => { server.Update(); packet = packet ?? server.Recv(); return packet != null; }));
+			}
+			Assert.Equal("hello", packet.GetMessage());
+			Assert.Null(server.RecvTank());
+			Assert.False(server.IsStarted());
 		}
 
 		[Fact]
