@@ -336,14 +336,9 @@ namespace TankGameMDX
 			{
 				if (player != null)
 				{
-					bool xMinus, xPlus, yMinus, yPlus;
-					xMinus = false;
-					xPlus = false;
-					yMinus = false;
-					yPlus = false;
+					bool xMinus = false, xPlus = false, yMinus = false, yPlus = false;
 					PointF pos = player.GetTank().Position;
-					PointF cen;
-					cen = new PointF(pos.X + TILE_SIZE / 2, player.GetTank().Position.Y + TILE_SIZE / 2);
+					PointF cen = new PointF(pos.X + TILE_SIZE / 2, pos.Y + TILE_SIZE / 2);
 		
 					//Check x-axis plane walls
 					if ((cen.X % TILE_SIZE) < TILE_SIZE / 2)
@@ -371,12 +366,8 @@ namespace TankGameMDX
 					{
 						if (PointInWall(cen.X - TILE_SIZE, cen.Y))
 						{
-							PointF temp;
-
-							temp = cen;
-							temp.X -= temp.X % TILE_SIZE;
-							temp.X += TILE_SIZE / 2;
-							cen = temp;
+							cen.X -= cen.X % TILE_SIZE;
+							cen.X += TILE_SIZE / 2;
 
 							xMinus = false;
 						}
@@ -385,12 +376,8 @@ namespace TankGameMDX
 					{
 						if (PointInWall(cen.X + TILE_SIZE, cen.Y))
 						{
-							PointF temp;
-
-							temp = cen;
-							temp.X -= temp.X % TILE_SIZE;
-							temp.X += TILE_SIZE / 2;
-							cen = temp;
+							cen.X -= cen.X % TILE_SIZE;
+							cen.X += TILE_SIZE / 2;
 
 							xPlus = false;
 						}
@@ -402,12 +389,8 @@ namespace TankGameMDX
 					{
 						if (PointInWall(cen.X, cen.Y - TILE_SIZE))
 						{
-							PointF temp;
-
-							temp = cen;
-							temp.Y -= temp.Y % TILE_SIZE;
-							temp.Y += TILE_SIZE / 2;
-							cen = temp;
+							cen.Y -= cen.Y % TILE_SIZE;
+							cen.Y += TILE_SIZE / 2;
 							yMinus = false;
 						}
 					}
@@ -415,12 +398,8 @@ namespace TankGameMDX
 					{
 						if (PointInWall(cen.X, cen.Y + TILE_SIZE))
 						{
-							PointF temp;
-
-							temp = cen;
-							temp.Y -= temp.Y % TILE_SIZE;
-							temp.Y += TILE_SIZE / 2;
-							cen = temp;
+							cen.Y -= cen.Y % TILE_SIZE;
+							cen.Y += TILE_SIZE / 2;
 
 							yPlus = false;
 						}
@@ -433,22 +412,17 @@ namespace TankGameMDX
 						{
 							if(PointInWall(cen.X - TILE_SIZE, cen.Y - TILE_SIZE))
 							{
-								PointF temp;
-
-								temp = cen;
-
-								if ((temp.X % TILE_SIZE) >= (temp.Y % TILE_SIZE))
+								if ((cen.X % TILE_SIZE) >= (cen.Y % TILE_SIZE))
 								{
-									temp.X -= temp.X % TILE_SIZE;
-									temp.X += TILE_SIZE / 2;
+									cen.X -= cen.X % TILE_SIZE;
+									cen.X += TILE_SIZE / 2;
 								}
 
-								if ((temp.Y % TILE_SIZE) >= (temp.X % TILE_SIZE))
+								if ((cen.Y % TILE_SIZE) >= (cen.X % TILE_SIZE))
 								{
-									temp.Y -= temp.Y % TILE_SIZE;
-									temp.Y += TILE_SIZE / 2;
+									cen.Y -= cen.Y % TILE_SIZE;
+									cen.Y += TILE_SIZE / 2;
 								}
-								cen = temp;
 							}
 						}
 					}
@@ -460,23 +434,17 @@ namespace TankGameMDX
 						{
 							if(PointInWall(cen.X - TILE_SIZE, cen.Y + TILE_SIZE))
 							{
-								PointF temp;
-
-								temp = cen;
-
-								if ((temp.X % TILE_SIZE) >= (TILE_SIZE - temp.Y % TILE_SIZE))
+								if ((cen.X % TILE_SIZE) >= (TILE_SIZE - cen.Y % TILE_SIZE))
 								{
-									temp.X -= temp.X % TILE_SIZE;
-									temp.X += TILE_SIZE / 2;
+									cen.X -= cen.X % TILE_SIZE;
+									cen.X += TILE_SIZE / 2;
 								}
 
-								if ((TILE_SIZE - temp.Y % TILE_SIZE) >= (temp.X % TILE_SIZE))
+								if ((TILE_SIZE - cen.Y % TILE_SIZE) >= (cen.X % TILE_SIZE))
 								{
-									temp.Y -= temp.Y % TILE_SIZE;
-									temp.Y += TILE_SIZE / 2;
+									cen.Y -= cen.Y % TILE_SIZE;
+									cen.Y += TILE_SIZE / 2;
 								}
-
-								cen = temp;
 							}
 						}
 					}
@@ -488,23 +456,17 @@ namespace TankGameMDX
 						{
 							if(PointInWall(cen.X + TILE_SIZE, cen.Y + TILE_SIZE))
 							{
-								PointF temp;
-
-								temp = cen;
-
-								if ((TILE_SIZE - temp.X % TILE_SIZE) >= (TILE_SIZE - temp.Y % TILE_SIZE))
+								if ((TILE_SIZE - cen.X % TILE_SIZE) >= (TILE_SIZE - cen.Y % TILE_SIZE))
 								{
-									temp.X -= temp.X % TILE_SIZE;
-									temp.X += TILE_SIZE / 2;
+									cen.X -= cen.X % TILE_SIZE;
+									cen.X += TILE_SIZE / 2;
 								}
 
-								if ((TILE_SIZE - temp.Y % TILE_SIZE) >= (TILE_SIZE - temp.X % TILE_SIZE))
+								if ((TILE_SIZE - cen.Y % TILE_SIZE) >= (TILE_SIZE - cen.X % TILE_SIZE))
 								{
-									temp.Y -= temp.Y % TILE_SIZE;
-									temp.Y += TILE_SIZE / 2;
+									cen.Y -= cen.Y % TILE_SIZE;
+									cen.Y += TILE_SIZE / 2;
 								}
-
-								cen = temp;
 							}
 						}
 					}
@@ -516,23 +478,17 @@ namespace TankGameMDX
 						{
 							if (PointInWall(cen.X + TILE_SIZE, cen.Y - TILE_SIZE))
 							{
-								PointF temp;
-
-								temp = cen;
-
-								if ((TILE_SIZE - temp.X % TILE_SIZE) >= temp.Y % TILE_SIZE)
+								if ((TILE_SIZE - cen.X % TILE_SIZE) >= cen.Y % TILE_SIZE)
 								{
-									temp.X -= temp.X % TILE_SIZE;
-									temp.X += TILE_SIZE / 2;
+									cen.X -= cen.X % TILE_SIZE;
+									cen.X += TILE_SIZE / 2;
 								}
 
-								if ((temp.Y % TILE_SIZE) >= (TILE_SIZE - temp.X % TILE_SIZE))
+								if ((cen.Y % TILE_SIZE) >= (TILE_SIZE - cen.X % TILE_SIZE))
 								{
-									temp.Y -= temp.Y % TILE_SIZE;
-									temp.Y += TILE_SIZE / 2;
+									cen.Y -= cen.Y % TILE_SIZE;
+									cen.Y += TILE_SIZE / 2;
 								}
-
-								cen = temp;
 							}
 						}
 					}
