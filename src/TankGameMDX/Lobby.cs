@@ -278,7 +278,7 @@ namespace TankGameMDX {
 	    myTankForm.SetIcs(ref myIcs);
 	    
 	    uint i = 0;
-	    myTankForm.AddLocalPlayer((int)myIcs.GetPlayerNumber(), myIcs.GetUsername(), Color.Green);
+	    myTankForm.AddLocalPlayer(myIcs.GetPlayerNumber(), myIcs.GetUsername(), Color.Green);
 	    foreach(string p in myIcs.GetPlayers()) {
 		if(i == myIcs.GetPlayerNumber()) {
 		    ++i;

@@ -28,7 +28,7 @@ namespace TankGameMDX {
 		for(int i=0;i<Width;++i) {
 		    iRead = Tr.Read();
 		    if((iRead>='0')&&(iRead<='9')) {
-			SetCell(i,j,iRead-48);
+			SetCell(i,j,iRead-'0');
 		    } else if(iRead >= 0)
 			--i;
 		}

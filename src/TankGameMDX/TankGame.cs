@@ -7,7 +7,7 @@ namespace TankGameMDX {
 	[STAThread]
 	static void Main() {
 	    pTimer Timer = new pTimer();
-	    Double iTargetTicks = .03333333333333333;
+	    Double iTargetTicks = 1.0/30;
 	    TankForm MainTankForm = new TankForm();
 	    Application.EnableVisualStyles();
 	    Application.Run(new Lobby(ref MainTankForm));

@@ -49,8 +49,7 @@ namespace TankGameMDX {
 		    moveForward = state[myKeyForward];
 		    moveReverse = state[myKeyReverse];
 		    shoot       = state[myKeyShoot];
-		} catch(Exception x) {
-		    String s = x.Message;
+		} catch(Exception) {
 		}
 	    }
 	}

@@ -4,7 +4,7 @@ using System.Linq;
 namespace TankGameMDX.TankControllers {
     public class KeyboardController : TankController {
         const float JOY_ROT_MOD = 2.0943952f;
-        const float JOY_MOV_MOD = (float)160;
+        const float JOY_MOV_MOD = 160.0f;
 
         private Tank myTank;
         private TankInput myTankInput;
