@@ -332,13 +332,13 @@ namespace TankGameMDX {
 		return;
 	    }
 	    byte[] ServerBytes = ServerIP.GetAddressBytes();
-	    uint iso = 0;
+	    uint ServerAddress = 0;
 	    for(int i=0; i<4; ++i) {
-		iso<<=8;
-		iso|=ServerBytes[i];
+		ServerAddress<<=8;
+		ServerAddress|=ServerBytes[i];
 	    }
 	    myIcs.SetUsername(txtAlias.Text);
-	    myIcs.StartClient(iso);
+	    myIcs.StartClient(ServerAddress);
 	    butGamHost.Enabled = false;
 	    butGamJoin.Enabled = false;
 	    butGamChat.Enabled = true;
